@@ -119,6 +119,8 @@ public class Health : MonoBehaviour
                             {
                                 t = Mathf.PI * 0.1f;
                             }
+                            // Only a rival's death is counted as a kill, on the Health of the object named "Muscle".
+                            GameObject.Find("Muscle").GetComponent<Health>().DeathCar += 1;
                         }
                         Smoke.SetActive(false);
                         GetComponent<RCCCarControllerV2>().engineRunning = false;
@@ -126,12 +128,8 @@ public class Health : MonoBehaviour
                         CArcont.enabled = !CArcont.enabled;
                         Fire.SetActive(true);
 
-                        // The component is destroyed below, so this block runs only once per car.
+                        // stopH makes this block run only once per car.
                         stopH = true;
-                        // The kill is counted on the Health of the object named "Muscle".
-                        GameObject.Find("Muscle").GetComponent<Health>().DeathCar += 1;
-                        thisscript = GetComponent<Health>();
-                        Destroy(thisscript);
                     }
                 }
             }
@@ -145,7 +143,12 @@ public class Health : MonoBehaviour
         if (t <= 0)
         {
             if (stopH)
+            {
+                // A dead car's component lasts until its slow motion is over.
                 Time.timeScale = 1;
+                thisscript = GetComponent<Health>();
+                Destroy(thisscript);
+            }
 
             t = 0;
         }
