@@ -9,7 +9,6 @@ public static class Program
 {
 	static void Main()
 	{
-		Application.LoadLevel("MenuScene");
 		SelectLevelInterface menu = ShowMenu();
 		menu.contentPanel.GetComponentInChildren<Button>().onClick.Invoke();
 		Console.WriteLine("Loaded " + Application.loadedLevelName + " for " + RaceLogic.raceId + ", loading shown: " + menu.loadingPanel.activeSelf);

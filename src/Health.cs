@@ -113,6 +113,14 @@ public class Health : MonoBehaviour
                         {
                             GameObject.Find("raceLogic").GetComponent<RaceLogic>().Racelose();
                         }
+                        Smoke.SetActive(false);
+                        GetComponent<RCCCarControllerV2>().engineRunning = false;
+                        CArcont = GetComponent<RCCCarControllerV2>();
+                        CArcont.enabled = !CArcont.enabled;
+                        Fire.SetActive(true);
+
+                        // stopH makes this block run only once per car.
+                        stopH = true;
                         if (Bot)
                         {
                             if (RG.velocity.magnitude <= 10)
@@ -122,14 +130,6 @@ public class Health : MonoBehaviour
                             // Only a rival's death is counted as a kill, on the Health of the object named "Muscle".
                             GameObject.Find("Muscle").GetComponent<Health>().DeathCar += 1;
                         }
-                        Smoke.SetActive(false);
-                        GetComponent<RCCCarControllerV2>().engineRunning = false;
-                        CArcont = GetComponent<RCCCarControllerV2>();
-                        CArcont.enabled = !CArcont.enabled;
-                        Fire.SetActive(true);
-
-                        // stopH makes this block run only once per car.
-                        stopH = true;
                     }
                 }
             }

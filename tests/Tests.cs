@@ -94,9 +94,10 @@ public class Tests
 		Frames(1, race[1]);
 		Assert.Equal("Rivals: 1/2", player.CarNumb.text);
 		Assert.Equal(100, player.healthSlid.value);
-		player.HealthCar = 0;
+		player.HealthCar = bot.HealthCar = 0;
 		Frames(1, race[1]);
-		Assert.True(logic.losePanel.activeSelf);
+		Record.Exception(() => Frames(1, race[2]));
+		Assert.True(logic.losePanel.activeSelf && bot.Fire.activeSelf);
 		Assert.Equal(1, player.DeathCar);
 		Assert.Equal(0, PlayerPrefs.GetInt("lost"));
 	}
