@@ -16,7 +16,7 @@ public class SelectLevelInterface : MonoBehaviour
     int currentPoint = 50;
     int buttonYPoint = 0;
     // Buttons go in two rows, e.g. 7 levels gives 4 buttons in the first row.
-    int levelLimit = Mathf.RoundToInt((float)levels.Length / 2f);
+    int levelLimit = Mathf.RoundToInt(levels.Length / 2f);
     int currentLevelToOpen = 0;
 
     // The level after the last saved one is unlocked, e.g. saved 0 and 1 open 2.
