@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class Health : MonoBehaviour
 {
-    Health thisscript;
     public int DeathCar;
     public int HealthCar;
     public int SteamDamag;
@@ -146,8 +145,7 @@ public class Health : MonoBehaviour
             {
                 // A dead car's component lasts until its slow motion is over.
                 Time.timeScale = 1;
-                thisscript = GetComponent<Health>();
-                Destroy(thisscript);
+                Destroy(this);
             }
 
             t = 0;
