@@ -14,7 +14,7 @@ public class Health : MonoBehaviour
     public GameObject Steam;
     public GameObject Smoke;
     public GameObject Fire;
-    RCCCarControllerV2 CArcont;
+    RCCCarControllerV2 carController;
     public int howLvl;
     public bool stopH;
     public float t;
@@ -23,7 +23,7 @@ public class Health : MonoBehaviour
     public bool Player;
     public bool Win;
     public Slider healthSlid;
-    Rigidbody RG;
+    Rigidbody playerRigidbody;
 	public Text CarNumb;
 	public int Levelcars;
 
@@ -47,7 +47,7 @@ public class Health : MonoBehaviour
         Debug.Log("LOLO" + PlayerPrefs.GetInt("raceId"));
         if (Bot)
         {
-            RG = GameObject.Find("Muscle").GetComponent<Rigidbody>();
+            playerRigidbody = GameObject.Find("Muscle").GetComponent<Rigidbody>();
             // A bot's health grows with the level number, e.g. LVLNMB 2 gives 2*10+30 = 50.
             HealthCar = GameObject.Find("raceLogic").GetComponent<RaceLogic>().LVLNMB * 10 + 30;
         }
@@ -114,15 +114,15 @@ public class Health : MonoBehaviour
                         }
                         Smoke.SetActive(false);
                         GetComponent<RCCCarControllerV2>().engineRunning = false;
-                        CArcont = GetComponent<RCCCarControllerV2>();
-                        CArcont.enabled = !CArcont.enabled;
+                        carController = GetComponent<RCCCarControllerV2>();
+                        carController.enabled = !carController.enabled;
                         Fire.SetActive(true);
 
                         // stopH makes this block run only once per car.
                         stopH = true;
                         if (Bot)
                         {
-                            if (RG.velocity.magnitude <= 10)
+                            if (playerRigidbody.velocity.magnitude <= 10)
                             {
                                 t = Mathf.PI * 0.1f;
                             }
